@@ -30,7 +30,7 @@ namespace SpamFilterSample
 
             s = File.ReadAllText("Spam.txt");
             SpamCorpus.LoadFromReader(new StringReader(s));
-            s = File.ReadAllText("NotSpam.txt");
+            s = File.ReadAllText("Sport.txt");
             SportCorpus.LoadFromReader(new StringReader(s));
             // Corpora are passed good first, then spam.
             this._SpamFilter.Load(SportCorpus, SpamCorpus);

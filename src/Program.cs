@@ -19,7 +19,7 @@ namespace SpamFilterSample
         }
         /// <summary>
         /// Reads at most the first 100 listed messages and prints the subjects the filter scores as
-        /// spam; needs Spam.txt and NotSpam.txt in the working directory.
+        /// spam; needs Spam.txt and Sport.txt in the working directory.
         /// </summary>
         private static void FilterMail()
         {
