@@ -9,13 +9,15 @@ namespace SpamFilterSample
 {
     class Program
     {
-        static string UserName = "";
-        static string Password = "";
+        static string Server = Environment.GetEnvironmentVariable("POP3_SERVER") ?? "pop.gmail.com";
+        static string UserName = Environment.GetEnvironmentVariable("POP3_USER") ?? "";
+        static string Password = Environment.GetEnvironmentVariable("POP3_PASSWORD") ?? "";
         static void Main(string[] args)
         {
-            // Only the sport-sample collector runs; FilterMail and CreateSpamDataFromMailbox are
-            // reached from nowhere in this file.
+            // Each update step asks first; the filter then runs on the data they left.
             CreateSportDataFromBbc();
+            CreateSpamDataFromMailbox();
+            FilterMail();
         }
         /// <summary>
         /// Reads at most the first 100 listed messages and prints the subjects the filter scores as
@@ -26,8 +28,10 @@ namespace SpamFilterSample
             MailMessage SpamMessage = null;
             List<MailMessage> SpamMessageList = new List<MailMessage>();
             MailSpamFilter Filter = new MailSpamFilter();
+            Filter.NormalValue = 0.1;
+            Filter.SpamValue = 0.9;
             Filter.LoadData();
-            using (Pop3Client client = new Pop3Client("pop.gmail.com", 995, UserName, Password))
+            using (Pop3Client client = new Pop3Client(Server, 995, UserName, Password))
             {
                 client.Ssl = true;
                 client.AuthenticateMode = Pop3AuthenticateMode.Plain;
@@ -70,7 +74,7 @@ namespace SpamFilterSample
             MailMessage SpamMessage = null;
             List<MailMessage> SpamMessageList = new List<MailMessage>();
             StringBuilder sb = new StringBuilder(1024 * 32);
-            using (Pop3Client client = new Pop3Client("pop.gmail.com", 995, UserName, Password))
+            using (Pop3Client client = new Pop3Client(Server, 995, UserName, Password))
             {
                 client.Ssl = true;
                 client.AuthenticateMode = Pop3AuthenticateMode.Plain;
