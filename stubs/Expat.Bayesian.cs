@@ -10,8 +10,8 @@ namespace Expat.Bayesian
     public class Corpus
     {
         internal static readonly Regex Word = new Regex(@"[\w'$-]+");
-        public Dictionary<string, int> Tokens = new Dictionary<string, int>();
-        public int Count;
+        internal Dictionary<string, int> Tokens = new Dictionary<string, int>();
+        internal int Count;
         public void LoadFromReader(TextReader reader)
         {
             foreach (Match m in Word.Matches(reader.ReadToEnd().ToLowerInvariant()))
