@@ -64,7 +64,7 @@ namespace SpamFilterSample
         }
         /// <summary>
         /// Overwrites Spam.txt with the bodies of up to 100 mailbox messages, each followed by a
-        /// blank line, and only after the user answers exactly "y".
+        /// blank line, and only after the user answers exactly "y" and the login succeeds.
         /// </summary>
         private static void CreateSpamDataFromMailbox()
         {
@@ -89,9 +89,10 @@ namespace SpamFilterSample
                         sb.AppendLine();
                     }
                 }
+                // A failed login leaves the existing Spam.txt as it was.
+                else return;
             }
 
-            // The file is rewritten even when authentication fails, leaving it empty.
             string FilePath = "Spam.txt";
             if (File.Exists(FilePath))
             {

@@ -49,6 +49,6 @@ public class ProgramTest
         Assert.Equal(sportText, File.ReadAllText(sport));
 
         Assert.Equal("\n", Run(dir, "spam", "wrong", "n\ny\n"));
-        Assert.Equal("", File.ReadAllText(spam));
+        Assert.Equal(spamText, File.ReadAllText(spam));
     }
 }
