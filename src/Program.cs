@@ -155,14 +155,14 @@ namespace SpamFilterSample
             string text = cl.GetBodyText(cm);
             HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(text);
-            var tableNode = doc.DocumentNode.SelectNodes("//div[@class=\"story-body\"]//div[@class=\"article\"]//p");
-            if (tableNode != null)
+            var paragraphNodes = doc.DocumentNode.SelectNodes("//div[@class=\"story-body\"]//div[@class=\"article\"]//p");
+            if (paragraphNodes != null)
             {
-                foreach (HtmlAgilityPack.HtmlNode row in tableNode)
+                foreach (HtmlAgilityPack.HtmlNode paragraph in paragraphNodes)
                 {
                     // InnerText keeps HTML entities, so they are decoded before being stored as
                     // plain text.
-                    sb.AppendLine(System.Web.HttpUtility.HtmlDecode(row.InnerText));
+                    sb.AppendLine(System.Web.HttpUtility.HtmlDecode(paragraph.InnerText));
                 }
             }
             return sb.ToString();
