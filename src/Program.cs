@@ -72,7 +72,6 @@ namespace SpamFilterSample
             if (Console.ReadLine() != "y") return;
             
             MailMessage SpamMessage = null;
-            List<MailMessage> SpamMessageList = new List<MailMessage>();
             StringBuilder sb = new StringBuilder(1024 * 32);
             using (Pop3Client client = new Pop3Client(Server, 995, UserName, Password))
             {
